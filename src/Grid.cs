@@ -702,7 +702,7 @@ public class Grid : MonoBehaviour {
 			{
 				PlayerControl.bossRoomHasSpawned = false;
 				PlayerControl.bossRoomS = true;
-				
+				CreateBossRoom();
 			}
 		}
 
@@ -844,6 +844,7 @@ public class Grid : MonoBehaviour {
 		} //end bool startCheck
 	} //end function
 	
+	[RPC]
 	public void hideGUI()
 	{
 		start = false; 

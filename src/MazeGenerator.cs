@@ -436,7 +436,7 @@ public class MazeGenerator : MonoBehaviour {
 					}
 				break;
 			case 4:
-				GameObject g = Instantiate( northPrefab ) as GameObject;
+				GameObject g = Instantiate( westPrefab ) as GameObject;
 					if(g != null )
 					{
 					switch (lastDirection)
