@@ -97,10 +97,12 @@ namespace UnityEngine
 				if (k.Value ? held.Add(k.Key) : held.Remove(k.Key)) (k.Value ? down : up).Add(k.Key);
 			keysNext.Clear();
 
-			foreach (MonoBehaviour b in Live())
-				if (b.awoken && !b.started) { b.started = true; Send(b, "Start", null); }
+			// Start, also for what another Start makes, before any Update of theirs.
+			List<MonoBehaviour> starting;
+			while ((starting = Live().Where(b => b.awoken && !b.started).ToList()).Count > 0)
+				foreach (MonoBehaviour b in starting) { b.started = true; Send(b, "Start", null); }
 			Physics.Step();
-			foreach (MonoBehaviour b in Live()) Send(b, "Update", null);
+			foreach (MonoBehaviour b in Live()) if (b.started) Send(b, "Update", null);
 
 			foreach (Invocation i in invokes.ToList())
 			{
@@ -118,7 +120,7 @@ namespace UnityEngine
 
 			drawing = new List<string>();
 			fieldCount = 0;
-			foreach (MonoBehaviour b in Live()) Send(b, "OnGUI", null);
+			foreach (MonoBehaviour b in Live()) if (b.started) Send(b, "OnGUI", null);
 			Drawn = drawing;
 			click = typedText = null;
 			typedField = -1;
