@@ -16,6 +16,7 @@ public static class Levels
 		Engine.AddLevel("Lobby", Lobby);
 	}
 
+	// A box with a renderer, and a collider unless told not to: a prefab of its own, or a child of the parent given.
 	static GameObject Box(string name, Transform parent, Vector3 position, Vector3 scale, Color color, bool collider = true)
 	{
 		GameObject o = parent == null ? Engine.Prefab(name) : new GameObject(name);

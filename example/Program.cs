@@ -23,7 +23,12 @@ public static class Program
 		Engine.LoadLevel(index);
 		Engine.Frame();
 		string line;
-		while ((line = Console.ReadLine()) != null) Run(line);
+		while ((line = Console.ReadLine()) != null)
+		{
+			try { Run(line); }
+			catch (FormatException) { Engine.Out.WriteLine("bad command: " + line); }
+			catch (IndexOutOfRangeException) { Engine.Out.WriteLine("bad command: " + line); }
+		}
 	}
 
 	public static void Run(string line)
