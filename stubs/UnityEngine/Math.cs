@@ -96,7 +96,6 @@ namespace UnityEngine
 		public static float Min(float a, float b) { return Math.Min(a, b); }
 		public static float Sin(float f) { return (float)Math.Sin(f); }
 		public static float Cos(float f) { return (float)Math.Cos(f); }
-		public static float Tan(float f) { return (float)Math.Tan(f); }
 		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
 		public static float Clamp01(float f) { return f < 0 ? 0 : f > 1 ? 1 : f; }
 	}

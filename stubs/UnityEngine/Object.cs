@@ -53,7 +53,6 @@ namespace UnityEngine
 			transform = new Transform();
 			Engine.Attach(this, transform);
 		}
-		public GameObject() : this("New Game Object") { }
 
 		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return activeSelfFlag; } }
