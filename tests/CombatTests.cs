@@ -140,7 +140,7 @@ public class CombatTests
 		GameObject[] room = Game.Named("BOSS ROOM");
 		Assert.Equal(25, room.Length);
 		// Open inside: only the room's outer walls stand, less the one to the path.
-		Assert.Equal(19, room.Sum(c => Enumerable.Range(0, c.transform.childCount).Count(i => c.transform.GetChild(i).name.StartsWith("Wall"))));
+		Assert.Equal(19, room.Sum(c => Game.Walls(c.transform)));
 		Assert.Equal(coins + 15, Game.Named("Coin(Clone)").Length);
 		foreach (string name in new[] { "Boss(Clone)", "Boss Trigger(Clone)", "RPiller(Clone)", "GPiller(Clone)", "BPiller(Clone)" })
 			Game.One(name);

@@ -64,6 +64,7 @@ static class Game
 	public static void Move(Vector3 v) { Run("move " + At(v)); }
 	public static void Look(Vector3 v) { Run("look " + At(v)); }
 
+	public static int Walls(Transform cell) { return Enumerable.Range(0, cell.childCount).Count(i => cell.GetChild(i).name.StartsWith("Wall")); }
 	public static GameObject Player { get { return GameObject.FindGameObjectWithTag("Player"); } }
 	public static GameObject[] Named(string text) { return Engine.SceneObjects().Where(o => o.name.Contains(text)).ToArray(); }
 	public static GameObject One(string name) { return Assert.Single(Named(name)); }

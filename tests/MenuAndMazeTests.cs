@@ -30,7 +30,7 @@ public class MenuAndMazeTests
 		Transform[] cells = Grid.GridArr.Cast<Transform>().ToArray();
 		Assert.All(cells, c => Assert.True(c.GetComponent<Cell>().IsOpened));
 		// A carved tree of 30 cells has 29 passages, each through the two walls between its cells.
-		Assert.Equal(4 * 30 - 2 * 29, cells.Sum(c => Enumerable.Range(0, c.childCount).Count(i => c.GetChild(i).name.StartsWith("Wall"))));
+		Assert.Equal(4 * 30 - 2 * 29, cells.Sum(Game.Walls));
 		// A post stays only where both walls beside it are down.
 		Assert.Contains(Engine.Logs, l => l.EndsWith("Removed"));
 		foreach (Transform c in cells)

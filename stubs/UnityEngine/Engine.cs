@@ -299,9 +299,14 @@ namespace UnityEngine
 		{
 			MethodInfo m = Method(b.GetType(), name, args == null ? 0 : args.Length);
 			if (m == null) return false;
+			Run(b, m, args);
+			return true;
+		}
+
+		internal static void Run(MonoBehaviour b, MethodInfo m, object[] args)
+		{
 			IEnumerator e = Call(b, m, args) as IEnumerator;
 			if (e != null) StartCoroutine(b, e);
-			return true;
 		}
 
 		internal static void SendToObject(GameObject g, string name, object arg)

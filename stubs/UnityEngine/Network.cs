@@ -2,7 +2,6 @@
 // second peer and nothing goes over a network. This peer becomes a server or a client of a stand-in
 // server, the engine's messages follow, and an RPC to All or AllBuffered runs on this peer alone.
 using System;
-using System.Collections;
 using System.Linq;
 using System.Reflection;
 
@@ -77,8 +76,7 @@ namespace UnityEngine
 			{
 				MethodInfo m = Engine.Method(b.GetType(), name, args.Length);
 				if (m == null || m.GetCustomAttribute<RPC>() == null) continue;
-				IEnumerator e = Engine.Call(b, m, args) as IEnumerator;
-				if (e != null) Engine.StartCoroutine(b, e);
+				Engine.Run(b, m, args);
 				return;
 			}
 			Debug.LogError("RPC call failed because the function '" + name + "' does not exist in any script attached to'" + gameObject.name + "'");
