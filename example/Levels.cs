@@ -123,7 +123,6 @@ public static class Levels
 
 		GameObject gridObject = new GameObject("Grid");
 		Grid grid = gridObject.AddComponent<Grid>();
-		PlayerControl control = gridObject.AddComponent<PlayerControl>();
 		gridObject.AddComponent<HUD>().guiSkin = new GUISkin();
 		gridObject.AddComponent<NetworkView>();
 
@@ -161,6 +160,7 @@ public static class Levels
 		grid.CoinNumber = 10;
 		grid.guiskin = new GUISkin();
 		grid.Directions = new List<Vector3> { Vector3.right, -Vector3.right, Vector3.forward, -Vector3.forward };
+		PlayerControl control = new GameObject("PlayerControl").AddComponent<PlayerControl>();
 		control.PlayerPrefab = player.transform;
 		control.grid = grid;
 

@@ -64,10 +64,16 @@ public static class Program
 				break;
 			case "screen":
 				foreach (string drawn in Engine.Drawn) Engine.Out.WriteLine(drawn);
+				foreach (Behaviour b in UnityEngine.Object.FindObjectsOfType(typeof(Camera)).Concat(UnityEngine.Object.FindObjectsOfType(typeof(GUITexture))))
+					if (b.enabled) Engine.Out.WriteLine((b is Camera ? "camera: " : "texture: ") + b.gameObject.name);
+				if (Screen.lockCursor) Engine.Out.WriteLine("cursor locked");
 				break;
 			case "objects":
 				foreach (GameObject o in Engine.SceneObjects().Where(o => o.name.Contains(rest)))
-					Engine.Out.WriteLine(o.name + " " + o.transform.position);
+				{
+					Renderer shown = o.GetComponentsInChildren<Renderer>().FirstOrDefault();
+					Engine.Out.WriteLine(o.name + " " + o.transform.position + (shown == null ? "" : " " + shown.material.color));
+				}
 				break;
 			default: Engine.Out.WriteLine("unknown command: " + command); break;
 		}

@@ -38,19 +38,18 @@ public class CombatTests
 	public void GummyInViewBrightensNearTheEyeAndIsEatenWithE()
 	{
 		Game.Maze();
-		Vector3 spot = new Vector3(0, -1.5f, 0);
+		Vector3 spot = new Vector3(0, -2, 0);
 		Game.Move(spot);
 		Game.Run("hold LeftShift", "press R", "release LeftShift");
 		GameObject gummy = Game.One("Red Gummy");
-		Renderer r = gummy.renderer;
 
 		Game.Move(spot - new Vector3(0, 0, 2));
 		Game.Look(spot);
 		Game.Run("wait 0.02");
-		Assert.True(r.material.color.r > 10);
-		Game.Move(spot - new Vector3(0, 0, 5));
+		Assert.Equal(new[] { "Red Gummy (0.0, -2.0, 0.0) RGBA(11.000, 10.000, 10.000, 1.000)" }, Game.Print("objects Red Gummy"));
+		Game.Move(spot - new Vector3(0, 0, 12));
 		Game.Run("wait 0.02");
-		Assert.Equal(1, r.material.color.r);
+		Assert.Equal(new[] { "Red Gummy (0.0, -2.0, 0.0) RGBA(1.000, 0.000, 0.000, 1.000)" }, Game.Print("objects Red Gummy"));
 
 		Game.Move(spot - new Vector3(0, 0, 2));
 		Game.Look(spot - new Vector3(0, 0, 10));
@@ -199,5 +198,9 @@ public class CombatTests
 		Assert.Equal(1, Application.loadedLevel);
 		Assert.Empty(Game.Named("Piller(Clone)"));
 		Assert.Contains("label: Choose a maze size:", Engine.Drawn);
+		Game.One("Grid");
+		Assert.Empty(Game.Named(",0,"));
+		Game.Run("wait 0.1");
+		Assert.Empty(Engine.Errors);
 	}
 }

@@ -60,6 +60,14 @@ static class Game
 		foreach (string line in lines) Program.Run(line);
 	}
 
+	// What the start prints for one command, a line each.
+	public static string[] Print(string line)
+	{
+		Output.GetStringBuilder().Clear();
+		Run(line);
+		return Output.ToString().Split(Environment.NewLine, StringSplitOptions.RemoveEmptyEntries);
+	}
+
 	public static string At(Vector3 v) { return FormattableString.Invariant($"{v.x} {v.y} {v.z}"); }
 	public static void Move(Vector3 v) { Run("move " + At(v)); }
 	public static void Look(Vector3 v) { Run("look " + At(v)); }

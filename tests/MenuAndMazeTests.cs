@@ -94,23 +94,24 @@ public class MenuAndMazeTests
 	public void TabShowsTheSkyCameraAndEscapeUnlocksTheCursor()
 	{
 		Game.Start(1);
-		GUITexture crosshair = GameObject.Find("Crosshair").GetComponent<GUITexture>();
-		Assert.False(crosshair.enabled);
+		Assert.DoesNotContain("texture: Crosshair", Game.Print("screen"));
 		Game.Run("click 10 x 3", "wait 1.5");
-		Camera sky = GameObject.Find("Sky Camera").camera, eye = Camera.main;
-		Assert.Same(Game.Player.transform, eye.transform.parent);
+		Assert.Same(Game.Player.transform, Camera.main.transform.parent);
+		string[] shown = Game.Print("screen");
+		Assert.Equal(new[] { "camera: Main Camera", "texture: Crosshair", "cursor locked" }, shown.Skip(shown.Length - 3));
 
 		Game.Run("move 5 3 7", "hold Tab", "wait 0.1");
-		Assert.True(sky.enabled);
-		Assert.False(eye.enabled);
-		Assert.Equal(new Vector3(5, 60, 7), sky.transform.position);
+		shown = Game.Print("screen");
+		Assert.Contains("camera: Sky Camera", shown);
+		Assert.DoesNotContain("camera: Main Camera", shown);
+		Assert.Equal(new Vector3(5, 60, 7), GameObject.Find("Sky Camera").transform.position);
 		Game.Run("release Tab", "wait 0.1");
-		Assert.False(sky.enabled);
-		Assert.True(eye.enabled);
+		shown = Game.Print("screen");
+		Assert.Contains("camera: Main Camera", shown);
+		Assert.DoesNotContain("camera: Sky Camera", shown);
 
-		Assert.True(Screen.lockCursor);
 		Game.Run("press Escape");
-		Assert.False(Screen.lockCursor);
+		Assert.DoesNotContain("cursor locked", Game.Print("screen"));
 	}
 
 	[Fact]

@@ -62,11 +62,16 @@ public class MultiplayerTests
 		Assert.Equal(NetworkPeerType.Disconnected, Network.peerType);
 		Assert.Equal(0, Application.loadedLevel);
 
-		Game.Run("click Start Server", "wait 0.02");
+		Game.Run("click Start Server", "click LoadLevel", "wait 2", "type 0 4", "type 1 2", "click GO", "wait 0.5");
+		Assert.NotEmpty(Game.Named(",0,"));
 		int loads = Engine.Loads;
 		Game.Run("click Disconnect");
 		Assert.Equal(loads + 1, Engine.Loads);
 		Assert.Equal(0, Application.loadedLevel);
 		Assert.Contains("button: Start Server", Engine.Drawn);
+		Assert.Empty(Game.Named("Grid"));
+		Assert.Empty(Game.Named(",0,"));
+		Game.Run("wait 0.1");
+		Assert.Empty(Engine.Errors);
 	}
 }
