@@ -158,6 +158,7 @@ public class Boss : MonoBehaviour {
 		Debug.Log("Done Attacking.... Moving back...");
 		canMoveToPlayer = false;
 		isMovingBackToStart = true;
+		justDidMoveAttack = false;
 		
         ani.SetBool("DoThrow", false);
         ani.SetBool("DoWalk", true);
@@ -180,8 +181,9 @@ public class Boss : MonoBehaviour {
 			if (canMoveToPlayer)
 				moveTowardsPlayer();
 		}
-		else
+		else if (!justDidMoveAttack)
 		{
+			justDidMoveAttack = true;
 			canMoveToPlayer = false;
 			Debug.Log("At Player pos...");
 			StartCoroutine("attackPlayerMelee");

@@ -177,8 +177,12 @@ public class GoulieAI : MonoBehaviour {
 			hitText = "YES YES YES";
 		}
 
-		if (hitColors[0] == 0) {
-			hitText = "NO ___ ___";
+		if (hitColors[0] == 0 && hitColors[1] == 1 && hitColors[2] == -1) {
+			hitText = "NO YES ___";
+		}
+
+		if (hitColors[0] == 1 && hitColors[1] == 0 && hitColors[2] == -1) {
+			hitText = "YES NO ___";
 		}
 
 		if (hitColors[0] == 0 && hitColors[1] == -1) {
@@ -240,7 +244,7 @@ public class GoulieAI : MonoBehaviour {
 			GUI.Label (new Rect (Screen.width/2 - 125, Screen.height/2 - 50, 250, 100), "The Ghoulie just stole some of your coins!");         
 		}
 
-		if (showBossText) {
+		if (showBossText && PlayerControl.numGhouliesBeforeBoss <= 0) {
 			GUI.Label (new Rect (20, 270, 250, 100), "The last Ghoulie has dissapeared! The Boss room is available now!");
 		}
 
@@ -276,8 +280,9 @@ public class GoulieAI : MonoBehaviour {
 
 
 
-		// if hit ghoulie with correct colors in order
-		if (hitColors[0] == 1 && hitColors[1] == 1 && hitColors[2] == 1) {
+		// if hit ghoulie with correct colors in order; once, as ShowBossMessage keeps showBossText
+		// set until the Ghoulie goes
+		if (hitColors[0] == 1 && hitColors[1] == 1 && hitColors[2] == 1 && !showBossText) {
 			Debug.Log ("Player used correct color order...");
 			// hide model
 			Renderer[] renderers = GetComponentsInChildren<Renderer> ();
@@ -315,9 +320,9 @@ public class GoulieAI : MonoBehaviour {
 					
 					didHit = false;
 				}
-				// This sits inside the distance > 1 check, so coins are taken on every frame the
-				// player is between 1 and 1.15 units away.
-				if (Vector3.Distance (transform.position, player.transform.position) < 1.15) {
+				// This sits inside the distance > 1 check, so coins are taken when the player is
+				// between 1 and 1.15 units away, and again only once the steal message has ended.
+				if (Vector3.Distance (transform.position, player.transform.position) < 1.15 && !didStealCoins) {
 					
 					didHit = true;
 					if (didHit) {
@@ -333,6 +338,7 @@ public class GoulieAI : MonoBehaviour {
 	}
 	void playerHit() {
 		Debug.Log ("Ghoulie hit player...");
+		didStealCoins = true;
 		// Clamps to zero. With 3 coins and stealCoinAmt 5, coins become 0 rather than -2.
 		if ((PlayerControl.coins - stealCoinAmt) <= 0) {
 			PlayerControl.coins = 0;
@@ -346,7 +352,7 @@ public class GoulieAI : MonoBehaviour {
 
 
 	/// <summary>
-	/// Any collision that is not a coloured shot counts as touching the player and steals coins.
+	/// A coloured shot counts towards the hit order; a collision with the player steals coins.
 	/// </summary>
 	void OnCollisionEnter (Collision other) {
 
@@ -388,7 +394,7 @@ public class GoulieAI : MonoBehaviour {
 				}
 
 			}
-		} else {
+		} else if (other.gameObject.tag == "Player") {
 			Debug.Log ("Ghoulie Hit! Other name: " + other.gameObject.name + ",   other tag:" + other.gameObject.tag);
 			playerHit ();
 		}
@@ -440,14 +446,14 @@ public class GoulieAI : MonoBehaviour {
 			}
 		}
 
+		System.Random rng = new System.Random();
 		for (int width = 0; width < grid.getWidth (); width++) {
 			for (int height = 0; height < grid.getHeight (); height++) {
 				if (grid.getGridArr ()[width, height] != null) {
-					System.Random rng = new System.Random();
 					// Next(1, 10) returns 1..9, so each non-null cell is marked unavailable with
 					// probability 5/9.
 					if(rng.Next(1, 10) <= 5) {
-						unavailable.Add (new Vector2(width, height));
+						unavailable.Add (new Vector2(width*3, height*3));
 					}
 				}
 			}
@@ -546,8 +552,8 @@ public class GoulieAI : MonoBehaviour {
 
 				print(startNode.G);
 
-				int num = startNode.G;
-				if (num == startNode.G) {
+				int num = startNode.G + 1;
+				if (closedNodes.Exists (n => n.currentPos == neighbor.currentPos) || System.Array.Exists (openNodes.ToArray (), n => ((Node)n).currentPos == neighbor.currentPos)) {
 					continue;
 				}
 
@@ -577,6 +583,7 @@ public class GoulieAI : MonoBehaviour {
 		// Wait for delay specified in our function
 		yield return new WaitForSeconds (delay);
 		showCoinStealText = false;
+		didStealCoins = false;
 
 		// stop player chase after 4 seconds
 		doChase = false;
@@ -590,7 +597,7 @@ public class GoulieAI : MonoBehaviour {
 		// Wait for delay specified in our function
 		yield return new WaitForSeconds (delay);
 		showBossText = false;
-		// Destroying the object here is what ends the per-frame win block in Update.
+		// The beaten Ghoulie goes once its message has been shown.
 		Destroy(gameObject);
 	}
 }

@@ -328,10 +328,10 @@ public class Grid : MonoBehaviour {
 
 			if(PlayerControl.isMultiplayer)
 			{
-				// Buffered RPCs reach every peer, and late joiners get them as well. Each receiver
-				// then runs the spawn methods locally with its own random rolls.
-				networkView.RPC("CreateStaticObjects", RPCMode.AllBuffered, new object[] {});
-				networkView.RPC("CreateGhoulieObjects", RPCMode.AllBuffered, new object[] {});
+				// Only the server carves, and the Network.Instantiate calls in these already reach
+				// every peer, late joiners as well, so the server runs them once, here.
+				CreateStaticObjects();
+				CreateGhoulieObjects();
 			}
 			else
 			{
@@ -348,7 +348,6 @@ public class Grid : MonoBehaviour {
             PlayerControl.mazeWidth = (int)GridSize.x * 3;
             PlayerControl.mazeHeight = (int)GridSize.z * 3;
 
-			CreateStaticObjects();
 			return;
 		}
 		
@@ -764,10 +763,9 @@ public class Grid : MonoBehaviour {
 						userH = GUILayout.TextField (userH, 25);
 						GUILayout.EndHorizontal ();
 						int parsedW, parsedH;
-						// TryParse runs only after the button is pressed. On unparseable input
-						// nothing happens and the menu stays up. Zero or negative sizes are not
-						// rejected.
-						if(GUILayout.Button("GO", GUILayout.Width(100), GUILayout.Height(30)) && int.TryParse(userW, out parsedW) && int.TryParse(userH, out parsedH)) {
+						// TryParse runs only after the button is pressed. On unparseable input,
+						// or a size below one, nothing happens and the menu stays up.
+						if(GUILayout.Button("GO", GUILayout.Width(100), GUILayout.Height(30)) && int.TryParse(userW, out parsedW) && int.TryParse(userH, out parsedH) && parsedW > 0 && parsedH > 0) {
 							GridSize = new Vector3(parsedW,0,parsedH);
 							
 							start = false;
@@ -820,7 +818,7 @@ public class Grid : MonoBehaviour {
 					userH = GUILayout.TextField (userH, 25);
 					GUILayout.EndHorizontal ();
 					int parsedW, parsedH;
-					if(GUILayout.Button("GO", GUILayout.Width(100), GUILayout.Height(30)) && int.TryParse(userW, out parsedW) && int.TryParse(userH, out parsedH)) {
+					if(GUILayout.Button("GO", GUILayout.Width(100), GUILayout.Height(30)) && int.TryParse(userW, out parsedW) && int.TryParse(userH, out parsedH) && parsedW > 0 && parsedH > 0) {
 						GridSize = new Vector3(parsedW,0,parsedH);
 						
 						start = false;

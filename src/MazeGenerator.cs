@@ -18,8 +18,8 @@ public class MazeGenerator : MonoBehaviour {
 	public static int scaleOffsetX = 3;
 	public static int scaleOffsetZ = 3;
 	/// <summary>
-	/// This array is sized from the static defaults when the class loads, not from the inspector
-	/// sizes set in Awake, so a larger maze would index past its end.
+	/// Sized from the static defaults when the class loads, and again from the maze's own size
+	/// each time GenerateMaze runs.
 	/// </summary>
 	public static int[,] mazePrefabMap = new int[height,width];
 	//wall, floor and player references
@@ -124,6 +124,7 @@ public class MazeGenerator : MonoBehaviour {
 		}
 		 
 		 //build a matrix for the prefabs to use
+		 mazePrefabMap = new int[height,width];
 		 for(int i = 0; i < height; i++)
 		{
 			for(int j = 0; j < width; j++)
@@ -314,9 +315,9 @@ public class MazeGenerator : MonoBehaviour {
 		if(curNumGhoulies < numGhoulies)
 		{
 			// The spawn cell is not checked against the maze, so a ghoulie can land inside a wall.
-			// Width and height are swapped here, which only matters when the maze is not square.
-			int randomX =Random.Range(2, width - 2);
-			int randomY =Random.Range(2, height - 2);
+			// x is a row, below height, and y a column, below width, as spawnObjectInCell reads them.
+			int randomX =Random.Range(2, height - 2);
+			int randomY =Random.Range(2, width - 2);
 			spawnObjectInCell(randomX, randomY, gouliePrefab, 0);
 			curNumGhoulies++;
 		}

@@ -95,10 +95,15 @@ public class NetworkManager : MonoBehaviour {
 		Debug.Log("Loading level " + level + " with prefix "+levelPrefix);
 		int lastLevelPrefix = levelPrefix;
 		
-		// Sending on group 0 and message handling stay paused for two seconds so that no network
-		// messages are handled or sent during the transition.
+		// Sending on group 0 and message handling stay paused while the level loads and for two
+		// seconds after, so that no network messages are handled or sent during the transition.
 		Network.SetSendingEnabled(0,false);
 		Network.isMessageQueueRunning = false;
+		
+		// The prefix is set before loading so that network view IDs from the new level do not
+		// collide with the old one.
+		Network.SetLevelPrefix(levelPrefix);
+		Application.LoadLevel(level);
 		
 		yield return new WaitForSeconds(2.0f);
 		
@@ -106,15 +111,10 @@ public class NetworkManager : MonoBehaviour {
 		Network.SetSendingEnabled(0,true);
 		
 		foreach(Transform go in FindObjectsOfType(typeof (Transform))){
-			// Every object present before the switch receives OnNetworkLoadedLevel; objects
+			// Every object of the loaded level receives OnNetworkLoadedLevel; objects
 			// without a receiver are skipped silently.
 			go.SendMessage("OnNetworkLoadedLevel", SendMessageOptions.DontRequireReceiver);
 		}
-		
-		// The prefix is set before loading so that network view IDs from the new level do not
-		// collide with the old one.
-		Network.SetLevelPrefix(levelPrefix);
-		Application.LoadLevel(level);
 	}
 	
 	void OnDisconnectedFromServer()

@@ -33,6 +33,10 @@ public class PlayerControl : MonoBehaviour
         }
         // This runs after both branches, so the maze generation GUI is always shown after Awake.
         showMazeGenerationGUI = true;
+        // Each new maze starts a new round: no pillar hit, no boss room built and no fight yet.
+        bossPillerHitCount = 0;
+        bossRoomS = false;
+        Boss.doFight = false;
     }
 
 

@@ -25,12 +25,8 @@ public class Shooter : MonoBehaviour {
 	
 	void Update () {
 		Vector3 curMove = player.transform.position - lastPos;
-		// This is the player's speed per axis, taken as absolute values, so it never points
-		// backwards.
+		// This is the player's velocity, with its direction, so a shot fired on the move keeps pace.
 		vel = curMove / Time.deltaTime;
-		vel.x = Mathf.Abs(vel.x);
-		vel.y = Mathf.Abs(vel.y);
-		vel.z = Mathf.Abs(vel.z);
 		lastPos = player.transform.position;
 		
 		// Holding either Shift blocks all firing, and fireRate seconds must pass between shots of

@@ -21,6 +21,12 @@ public class CombatTests
 		Game.Run("press G", "press B");
 		Assert.Single(Shots("Green"));
 		Assert.Empty(Shots("Blue"));
+
+		// Backing away one unit in a frame (-50 a second) takes that from the shot's push.
+		Game.Run("wait 0.8");
+		Game.Move(at - new Vector3(1, 0, 0));
+		Game.Run("press B");
+		Assert.True(Vector3.Distance(new Vector3(19, 0, 0), Assert.Single(Shots("Blue")).rigidbody.velocity) < 0.001f);
 	}
 
 	[Fact]
@@ -66,11 +72,16 @@ public class CombatTests
 		return Engine.Drawn.Skip(i + 1).Take(3).Select(l => l.Substring("label: ".Length)).ToArray();
 	}
 
-	[Fact]
-	public void GhoulieFacesThePlayerAndIsBeatenByItsColoursInOrder()
+	[Theory]
+	[InlineData(1)]
+	[InlineData(2)]
+	public void GhoulieFacesThePlayerAndIsBeatenByItsColoursInOrder(int ghoulies)
 	{
 		Game.Maze();
 		Assert.Empty(Engine.Errors);
+		// The path search from the Ghoulie's start reaches (0,0), at least two steps away.
+		Assert.True(int.Parse(Engine.Logs.Single(l => l.StartsWith("The number of nodes between startPos and 0,0: ")).Split(": ")[1]) > 2);
+		PlayerControl.numGhouliesBeforeBoss = ghoulies;
 		GameObject ghoulie = Game.One("Ghoulie(Clone)");
 		GoulieAI ai = ghoulie.GetComponent<GoulieAI>();
 		Game.Move(ghoulie.transform.position + new Vector3(0, 0, 5));
@@ -89,8 +100,10 @@ public class CombatTests
 		Game.Move(at - new Vector3(0, 0, 3));
 		Game.Look(at);
 		string wrong = new[] { "R", "G", "B" }.First(k => !weakness[0].StartsWith(k));
-		Game.Run("press " + wrong, "wait 0.3");
+		Game.Run("wait 0.02", "press " + wrong, "wait 0.3");
 		Assert.Contains("label: You hit: NO ___ ___", Engine.Drawn);
+		Game.Run("wait 0.5", "press " + weakness[1][0], "wait 0.3");
+		Assert.Contains("label: You hit: NO YES ___", Engine.Drawn);
 		Game.Run("wait 6");
 		Assert.Contains("label: You hit: ___ ___ ___", Engine.Drawn);
 
@@ -99,8 +112,9 @@ public class CombatTests
 		Game.Run("press " + weakness[1][0], "wait 0.8", "press " + weakness[2][0], "wait 0.3");
 		Assert.Contains("label: You hit: YES YES YES", Engine.Drawn);
 		Assert.All(ghoulie.GetComponentsInChildren<Renderer>(), x => Assert.False(x.enabled));
-		Assert.Contains("label: The last Ghoulie has dissapeared! The Boss room is available now!", Engine.Drawn);
-		Game.One("Boss(Clone)");
+		Assert.Equal(ghoulies - 1, PlayerControl.numGhouliesBeforeBoss);
+		Assert.Equal(ghoulies == 1, Engine.Drawn.Contains("label: The last Ghoulie has dissapeared! The Boss room is available now!"));
+		Assert.Equal(ghoulies == 1 ? 1 : 0, Game.Named("Boss(Clone)").Length);
 		Game.Run("wait 3.5");
 		Assert.True(ghoulie != null);
 		Game.Run("wait 0.5");
@@ -120,12 +134,23 @@ public class CombatTests
 		Game.Run("wait 0.02");
 		Assert.Equal(2, PlayerControl.coins);
 		Assert.Contains("label: The Ghoulie just stole some of your coins!", Engine.Drawn);
-		Game.Run("wait 0.02");
+		// One steal for each message: the next comes once it has gone, 4 seconds on.
+		Game.Run("wait 3.9");
+		Assert.Equal(2, PlayerControl.coins);
+		Game.Run("wait 0.2");
 		Assert.Equal(0, PlayerControl.coins);
 
 		PlayerControl.coins = 7;
 		Game.Move(ghoulie.transform.position + new Vector3(0.9f, 0, 0));
 		Game.Run("wait 0.1");
+		Assert.Equal(7, PlayerControl.coins);
+
+		// A body that is neither a shot nor the player takes nothing.
+		GameObject rock = new GameObject("Rock");
+		rock.AddComponent<Collider>();
+		rock.AddComponent<Rigidbody>();
+		rock.transform.position = ghoulie.transform.position;
+		Game.Run("wait 0.02");
 		Assert.Equal(7, PlayerControl.coins);
 	}
 
@@ -159,6 +184,15 @@ public class CombatTests
 		Game.Run("press K");
 		GameObject boss = Game.One("Boss(Clone)");
 		Vector3 start = boss.transform.position;
+		// Melee with the player in reach: one hit at a time, each lasting half a second.
+		Game.Move(start - new Vector3(0, 0, 0.5f));
+		for (int i = 0; i < 20; i++)
+		{
+			boss.SendMessage("moveToPlayerAttackAndMoveBack");
+			Game.Run("wait 0.02");
+		}
+		Assert.Single(Engine.Logs, l => l == "OW! Don't hurt me!");
+
 		Game.Move(Game.One("Boss Trigger(Clone)").transform.position);
 		Game.Run("wait 0.02");
 		Assert.True(Boss.doFight);
@@ -186,14 +220,15 @@ public class CombatTests
 			Vector3 at = pillar.transform.position;
 			Game.Move(at - new Vector3(0, 0, 3));
 			Game.Look(at);
+			Game.Run("wait 0.02");
 			if (colour == "R")
 			{
 				Game.Run("press G", "wait 0.8");
 				Assert.True(pillar != null);
 			}
 			Game.Run("press " + colour, "wait 0.8");
+			if (colour != "B") Assert.Equal(colour == "R" ? 1 : 2, PlayerControl.bossPillerHitCount);
 		}
-		Assert.Equal(3, PlayerControl.bossPillerHitCount);
 		Assert.True(sky == null);
 		Assert.Equal(1, Application.loadedLevel);
 		Assert.Empty(Game.Named("Piller(Clone)"));
@@ -202,5 +237,10 @@ public class CombatTests
 		Assert.Empty(Game.Named(",0,"));
 		Game.Run("wait 0.1");
 		Assert.Empty(Engine.Errors);
+
+		// The next round starts afresh: its boss room stays, and its boss waits for the trigger.
+		Game.Run("click 10 x 3", "wait 1.5", "press K", "wait 0.1");
+		Assert.Equal(3, Game.Named("Piller(Clone)").Length);
+		Assert.False(Boss.doFight);
 	}
 }

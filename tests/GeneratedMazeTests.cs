@@ -32,6 +32,18 @@ public class GeneratedMazeTests
 	}
 
 	[Fact]
+	public void AMazeLargerThanTheDefaultBuildsWhole()
+	{
+		Game.Load(2);
+		// What Awake does with inspector sizes of 31.
+		MazeGenerator.height = MazeGenerator.width = 31;
+		Game.Run("wait 0.02");
+		Assert.Empty(Engine.Errors);
+		Assert.Equal(31 * 31, Game.Named("Wall(Clone)").Length + Game.Named("Floor(Clone)").Length);
+		Game.One("Player(Clone)");
+	}
+
+	[Fact]
 	public void ConvertMazeLaysTheWalkersPiecesInstead()
 	{
 		Game.Load(2);

@@ -43,7 +43,7 @@ public class MenuAndMazeTests
 
 		Assert.All(Game.Named("Canoptic(Clone)"), j => Assert.True(j.transform.rotation.w < 0.99999f));
 		Assert.NotEmpty(Game.Named("Ankh(Clone)"));
-		Assert.NotEmpty(Game.Named("Coin(Clone)"));
+		Assert.Equal(10, Game.Named("Coin(Clone)").Length);
 		Game.One("Ghoulie(Clone)");
 		Game.One("Player(Clone)");
 		Assert.True(Screen.lockCursor);

@@ -15,7 +15,7 @@ public class MultiplayerTests
 	}
 
 	[Fact]
-	public void ServerLoadLevelHoldsTheNetworkThenLoadsTheMaze()
+	public void ServerLoadLevelLoadsTheMazeAndHoldsTheNetworkTwoSecondsMore()
 	{
 		Game.Start(3);
 		Game.Run("click Start Server", "wait 0.02");
@@ -24,12 +24,14 @@ public class MultiplayerTests
 
 		Game.Run("click LoadLevel");
 		Assert.Contains("Loading level Maze with prefix 1", Engine.Logs);
-		Assert.False(Network.isMessageQueueRunning);
-		Game.Run("wait 1.9");
-		Assert.Equal(3, Application.loadedLevel);
-		Game.Run("wait 0.1");
 		Assert.Equal("Maze", Application.loadedLevelName);
+		Assert.Equal(1, Network.levelPrefix);
+		Game.Run("wait 1.9");
+		Assert.False(Network.isMessageQueueRunning);
+		Assert.False(Network.sendingEnabled);
+		Game.Run("wait 0.1");
 		Assert.True(Network.isMessageQueueRunning);
+		Assert.True(Network.sendingEnabled);
 		Assert.Empty(Engine.Errors);
 	}
 
@@ -46,7 +48,7 @@ public class MultiplayerTests
 		Assert.Empty(Engine.Errors);
 		Assert.Equal(8, Game.Named(",0,").Length);
 		Assert.Contains(Engine.Logs, l => l.StartsWith("We're done!") && l.EndsWith("for a 4 by 2 grid."));
-		Assert.NotEmpty(Game.Named("Coin(Clone)"));
+		Assert.Equal(10, Game.Named("Coin(Clone)").Length);
 		Game.One("Ghoulie(Clone)");
 		Game.One("Player(Clone)");
 	}
