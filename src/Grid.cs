@@ -326,18 +326,10 @@ public class Grid : MonoBehaviour {
 			// by raycast and a post removed too early would change which objects the rays hit.
 			CheckForZFightPosts(GridArr);
 
-			if(PlayerControl.isMultiplayer)
-			{
-				// Only the server carves, and the Network.Instantiate calls in these already reach
-				// every peer, late joiners as well, so the server runs them once, here.
-				CreateStaticObjects();
-				CreateGhoulieObjects();
-			}
-			else
-			{
-				CreateStaticObjects();
-				CreateGhoulieObjects();
-			}
+			// In multiplayer only the server carves, and the Network.Instantiate calls in these
+			// already reach every peer, late joiners as well, so the server runs them once, here.
+			CreateStaticObjects();
+			CreateGhoulieObjects();
 
 			Screen.lockCursor = true;
 			crosshair.enabled = true;
