@@ -293,7 +293,7 @@ public class GoulieAI : MonoBehaviour {
 			PlayerControl.numGhouliesBeforeBoss--;
 			if (PlayerControl.numGhouliesBeforeBoss <= 0) {
 				// make boss room visible
-				PlayerControl.bossRoomHasSpawned = true;
+				PlayerControl.doSpawnBossRoom = true;
 			}
 			StartCoroutine (ShowBossMessage(4));
 

@@ -188,7 +188,7 @@ public class Grid : MonoBehaviour {
 		}
 
 		// This flag is set even when the exit test above fails and no room was built.
-		PlayerControl.HbossRS = true;
+		PlayerControl.hasCreatedBossRoom = true;
 	}
 
 	public void CreatePlayerObject() {
@@ -685,14 +685,14 @@ public class Grid : MonoBehaviour {
 
 	void Update ()
 	{
-		// When the spawned flag is set while bossRoomS is still false, both flags are flipped in
-		// the same frame.
-		if (PlayerControl.bossRoomHasSpawned == true)
+		// When the spawn flag is set while didSpawnBossRoom is still false, both flags are flipped
+		// in the same frame.
+		if (PlayerControl.doSpawnBossRoom == true)
 		{
-			if(PlayerControl.bossRoomS == false)
+			if(PlayerControl.didSpawnBossRoom == false)
 			{
-				PlayerControl.bossRoomHasSpawned = false;
-				PlayerControl.bossRoomS = true;
+				PlayerControl.doSpawnBossRoom = false;
+				PlayerControl.didSpawnBossRoom = true;
 				CreateBossRoom();
 			}
 		}

@@ -6,15 +6,15 @@ public class PlayerControl : MonoBehaviour
     public Transform PlayerPrefab;
     public Grid grid;
     public static int coins = 0;
-    public static bool isMazeDone = false, bossRoomHasSpawned;
-    public static bool bossRoomS;
+    public static bool isMazeDone = false, doSpawnBossRoom;
+    public static bool didSpawnBossRoom;
     public static int bossPillerHitCount;
     public static bool isMultiplayer;
     public static bool showMazeGenerationGUI = false;
     public static int numGhouliesBeforeBoss = 1;
     public static bool isMainMenuGUIDisplay = true;
     public static int mazeWidth, mazeHeight;
-    public static bool HbossRS;
+    public static bool hasCreatedBossRoom;
     public static bool Loaded = false;
 
     void Awake() {
@@ -35,7 +35,7 @@ public class PlayerControl : MonoBehaviour
         showMazeGenerationGUI = true;
         // Each new maze starts a new round: no pillar hit, no boss room built and no fight yet.
         bossPillerHitCount = 0;
-        bossRoomS = false;
+        didSpawnBossRoom = false;
         Boss.doFight = false;
     }
 

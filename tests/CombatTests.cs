@@ -169,10 +169,10 @@ public class CombatTests
 		foreach (string name in new[] { "Boss(Clone)", "Boss Trigger(Clone)", "RPiller(Clone)", "GPiller(Clone)", "BPiller(Clone)" })
 			Game.One(name);
 
-		PlayerControl.bossRoomHasSpawned = true;
+		PlayerControl.doSpawnBossRoom = true;
 		Game.Run("wait 0.1");
 		Assert.Equal(50, Game.Named("BOSS ROOM").Length);
-		PlayerControl.bossRoomHasSpawned = true;
+		PlayerControl.doSpawnBossRoom = true;
 		Game.Run("wait 0.1");
 		Assert.Equal(50, Game.Named("BOSS ROOM").Length);
 	}
