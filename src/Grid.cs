@@ -66,94 +66,93 @@ public class Grid : MonoBehaviour {
 
 	public void CreateBossRoom() 
 	{
-		int[] randouts = {0, (int)GridSize.x - 1};
-		int[] randouts1 = {0, (int)GridSize.z - 1};
-		int w = 3;
-		int x = 5, y = 5;
-		Transform[] bossRoomPath = new Transform[w];
-		Transform[,] bossRoom = new Transform[x, y];
+		int[] exitColumns = {0, (int)GridSize.x - 1};
+		int pathLength = 3;
+		int roomWidth = 5, roomLength = 5;
+		Transform[] bossRoomPath = new Transform[pathLength];
+		Transform[,] bossRoom = new Transform[roomWidth, roomLength];
     	
 		// Random.Range(1, 2) always returns 1, so the exit cell is always column GridSize.x-1 on
 		// row 0. The x > 0 test below fails only for a one-column grid.
-		Transform randomOut = GridArr[randouts[Random.Range(1,randouts.Length)],0];
+		Transform randomOut = GridArr[exitColumns[Random.Range(1,exitColumns.Length)],0];
 		if (randomOut.transform.position.x > 0) 
 		{
 			if (randomOut.transform.position.z == 0) 
 			{
 				// The three path cells extend in the -z direction from row 0, outside the maze.
 				// Each one is joined to the previous cell so the corridor runs straight out.
-				for (int i = 1; i <= w; i++) 
+				for (int i = 1; i <= pathLength; i++) 
 				{
-					Transform itha;
+					Transform pathCell;
 
 					if(PlayerControl.isMultiplayer)
 					{
-						itha = (Transform)Network.Instantiate (CellPrefab, new Vector3 (randomOut.transform.position.x, 0, randomOut.position.z + (-i)*Buffer), Quaternion.identity, 0);
+						pathCell = (Transform)Network.Instantiate (CellPrefab, new Vector3 (randomOut.transform.position.x, 0, randomOut.position.z + (-i)*Buffer), Quaternion.identity, 0);
 					}
 					else
 					{
-						itha = (Transform)Instantiate (CellPrefab, new Vector3 (randomOut.transform.position.x, 0, randomOut.position.z + (-i)*Buffer), Quaternion.identity);
+						pathCell = (Transform)Instantiate (CellPrefab, new Vector3 (randomOut.transform.position.x, 0, randomOut.position.z + (-i)*Buffer), Quaternion.identity);
 					}
 
-					itha.name = string.Format ("BOSS PATH ({0},0,{1})", randomOut.transform.position.x / Buffer, i);
-					itha.parent = this.transform;
-					bossRoomPath[i - 1] = itha; 
+					pathCell.name = string.Format ("BOSS PATH ({0},0,{1})", randomOut.transform.position.x / Buffer, i);
+					pathCell.parent = this.transform;
+					bossRoomPath[i - 1] = pathCell; 
 				}
 				
 				ClearWalls (randomOut, bossRoomPath [0]);
-				for (int i = 0; i < w - 1; i++)
+				for (int i = 0; i < pathLength - 1; i++)
 				{
 					ClearWalls (bossRoomPath [i], bossRoomPath [i + 1]);
 				}
 			
 				CheckForZFightPosts (bossRoomPath);
 				
-				for (int i = 0; i < x; i++) 
+				for (int i = 0; i < roomWidth; i++) 
 				{
-					for (int j = 0; j < y; j++) 
+					for (int j = 0; j < roomLength; j++) 
 					{
-						Transform m;
+						Transform roomCell;
 
 						if(PlayerControl.isMultiplayer)
 						{
 							// This builds a 5 by 5 room past the end of the path. It grows +x and
 							// -z from the last path cell, so room[0,0] sits just beyond the
 							// corridor.
-							m = (Transform)Network.Instantiate (CellPrefab, new Vector3 (bossRoomPath [w - 1].position.x + i * Buffer, 0, bossRoomPath[w - 1].position.z - (1 + j) * Buffer), Quaternion.identity, 0);
+							roomCell = (Transform)Network.Instantiate (CellPrefab, new Vector3 (bossRoomPath [pathLength - 1].position.x + i * Buffer, 0, bossRoomPath[pathLength - 1].position.z - (1 + j) * Buffer), Quaternion.identity, 0);
 						}
 						else
 						{
-							m = (Transform)Instantiate (CellPrefab, new Vector3 (bossRoomPath [w - 1].position.x + i * Buffer, 0, bossRoomPath [w - 1].position.z - (1 + j) * Buffer), Quaternion.identity);
+							roomCell = (Transform)Instantiate (CellPrefab, new Vector3 (bossRoomPath [pathLength - 1].position.x + i * Buffer, 0, bossRoomPath [pathLength - 1].position.z - (1 + j) * Buffer), Quaternion.identity);
 						}
-						m.name = string.Format ("BOSS ROOM ({0},0,{1})", m.transform.position.x / Buffer, j);
-						m.parent = this.transform;
-						bossRoom [i, j] = m;
+						roomCell.name = string.Format ("BOSS ROOM ({0},0,{1})", roomCell.transform.position.x / Buffer, j);
+						roomCell.parent = this.transform;
+						bossRoom [i, j] = roomCell;
 					}
 				}
 				CheckForZFightPosts (bossRoom);
-				ClearWalls (bossRoomPath[w - 1], bossRoom[0,0]);
+				ClearWalls (bossRoomPath[pathLength - 1], bossRoom[0,0]);
 				// Every horizontal and vertical neighbour pair in the room is cleared, which
 				// leaves the room open inside.
-				for (int i = 0; i < x; i++) 
+				for (int i = 0; i < roomWidth; i++) 
 				{
-					for (int j = 0; j < y - 1; j++) 
+					for (int j = 0; j < roomLength - 1; j++) 
 					{
 						ClearWalls (bossRoom [i, j], bossRoom [i, j + 1]);
 					}
 				}
-				for (int i = 0; i < x - 1; i++) 
+				for (int i = 0; i < roomWidth - 1; i++) 
 				{
-					for (int j = 0; j < y; j++) 
+					for (int j = 0; j < roomLength; j++) 
 					{
 						ClearWalls (bossRoom [i, j], bossRoom [i + 1, j]);
 					}
 				}
 			
-				// Coins go only on the half of the room from column x/2 onward, which is columns 2
-				// to 4 for a width of 5.
-				for (int i = x / 2; i < x; i++)
+				// Coins go only on the half of the room from column roomWidth/2 onward, which is
+				// columns 2 to 4 for a width of 5.
+				for (int i = roomWidth / 2; i < roomWidth; i++)
 				{
-					for (int j = 0; j < y; j++)
+					for (int j = 0; j < roomLength; j++)
 					{
 						if(PlayerControl.isMultiplayer)
 						{
