@@ -194,16 +194,16 @@ public class Grid : MonoBehaviour {
 	
 		// The float overload of Random.Range is cast to int, giving a grid index from 0 to size-1.
 		// It is used directly as a world coordinate without Buffer.
-		int qX = (int)Random.Range (0, GridSize.x);
-		int qZ = (int)Random.Range (0, GridSize.z);
+		int randX = (int)Random.Range (0, GridSize.x);
+		int randZ = (int)Random.Range (0, GridSize.z);
 
 		if(PlayerControl.isMultiplayer)
 		{
-			Network.Instantiate(PlayerPrefab, new Vector3(qX,3,qZ), Quaternion.identity, 0);
+			Network.Instantiate(PlayerPrefab, new Vector3(randX,3,randZ), Quaternion.identity, 0);
 		}
 		else
 		{
-			Instantiate(PlayerPrefab, new Vector3(qX,3,qZ), Quaternion.identity);
+			Instantiate(PlayerPrefab, new Vector3(randX,3,randZ), Quaternion.identity);
 		}
 	}
 
@@ -220,8 +220,8 @@ public class Grid : MonoBehaviour {
 		{
 			// Each cell has a 1 in 7 chance of a canoptic jar. The jar is placed one unit off
 			// centre on both x and z, with the sign of each chosen at random.
-			int q = Random.Range(0,7);
-			if ( q == 1)
+			int jarRoll = Random.Range(0,7);
+			if ( jarRoll == 1)
 			{
 				if(PlayerControl.isMultiplayer)
 				{
@@ -240,8 +240,8 @@ public class Grid : MonoBehaviour {
 		foreach (Transform item in GridArr)
 		{
 			// Each cell has a 1 in 5 chance of an ankh.
-			int z = Random.Range(0,5);
-			if ( z == 1)
+			int ankhRoll = Random.Range(0,5);
+			if ( ankhRoll == 1)
 			{
 				if(PlayerControl.isMultiplayer)
 				{
@@ -417,12 +417,10 @@ public class Grid : MonoBehaviour {
 
 
 	//function for when x-large maze is played  - one of the posts spawns through a wall
-    private void CheckForZFightPosts(Transform[,] Grid)
+    private void CheckForZFightPosts(Transform[,] cells)
     {
-        foreach (Transform item in Grid)
+        foreach (Transform Current in cells)
         {
-            Transform Current = item;
-
             if (Current.transform.FindChild("Wall1") != null)
             {
                 if (Current.transform.FindChild("Post3").gameObject.renderer.bounds.Intersects(Current.transform.FindChild("Wall1").gameObject.renderer.bounds))
@@ -550,12 +548,10 @@ public class Grid : MonoBehaviour {
     /// This overload handles the one-dimensional boss path. Its checks are the same as the 2D
     /// version.
     /// </summary>
-    private void CheckForZFightPosts(Transform[] Grid)
+    private void CheckForZFightPosts(Transform[] cells)
     {
-        foreach (Transform item in Grid)
+        foreach (Transform Current in cells)
         {
-            Transform Current = item;
-
             if (Current.transform.FindChild("Wall1") != null)
             {
                 if (Current.transform.FindChild("Post3").gameObject.renderer.bounds.Intersects(Current.transform.FindChild("Wall1").gameObject.renderer.bounds))
