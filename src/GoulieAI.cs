@@ -305,14 +305,14 @@ public class GoulieAI : MonoBehaviour {
 			if (Vector3.Distance (transform.position, player.transform.position) > 1) {
 				// if not chasing, move slowly
 				if (doChase == false) {
-					float secondInterval = Vector3.Distance(transform.position, cellToMoveTo);
+					float distance = Vector3.Distance(transform.position, cellToMoveTo);
 					// move ghoulie forward towards randomly generated cell to move to
-					transform.position = Vector3.Lerp (transform.position, cellToMoveTo, Time.deltaTime * speed / secondInterval);
+					transform.position = Vector3.Lerp (transform.position, cellToMoveTo, Time.deltaTime * speed / distance);
 				} else {
 					// if is chasing, speed up
-					float secondInterval = Vector3.Distance (transform.position, player.transform.position);
+					float distance = Vector3.Distance (transform.position, player.transform.position);
 					// move towards player, when playerhit, debounce
-					transform.position = Vector3.Lerp(transform.position, player.transform.position, Time.deltaTime * speed / secondInterval);
+					transform.position = Vector3.Lerp(transform.position, player.transform.position, Time.deltaTime * speed / distance);
 				}
 
 				if (Vector3.Distance (transform.position, player.transform.position) < 10) {
@@ -436,24 +436,24 @@ public class GoulieAI : MonoBehaviour {
 	void initializeMazeNodes(int[,] maze) {
 		Node cell;
 		cell = new Node ();
-		for (int width = 0; width < grid.getWidth (); width++) {
-			for (int height = 0; height < grid.getHeight (); height++) {
+		for (int x = 0; x < grid.getWidth (); x++) {
+			for (int z = 0; z < grid.getHeight (); z++) {
 
 				// Nodes are spaced 3 units apart, so cell (2,1) sits at (6,3).
-				cell.currentPos = new Vector2 (width*3, height*3);
+				cell.currentPos = new Vector2 (x*3, z*3);
 				mazeNodes.Add (cell);
 
 			}
 		}
 
 		System.Random rng = new System.Random();
-		for (int width = 0; width < grid.getWidth (); width++) {
-			for (int height = 0; height < grid.getHeight (); height++) {
-				if (grid.getGridArr ()[width, height] != null) {
+		for (int x = 0; x < grid.getWidth (); x++) {
+			for (int z = 0; z < grid.getHeight (); z++) {
+				if (grid.getGridArr ()[x, z] != null) {
 					// Next(1, 10) returns 1..9, so each non-null cell is marked unavailable with
 					// probability 5/9.
 					if(rng.Next(1, 10) <= 5) {
-						unavailable.Add (new Vector2(width*3, height*3));
+						unavailable.Add (new Vector2(x*3, z*3));
 					}
 				}
 			}
@@ -507,29 +507,29 @@ public class GoulieAI : MonoBehaviour {
 		Debug.Log("The Length of directions is " +  directions.Length);
 		
 		
-		Node startNode;
+		Node node;
 		
-		startNode.G = 0;
-		startNode.H = hEstimate;
-		startNode.F = startNode.G + startNode.H;
-		startNode.currentPos = start;
-		startNode.parentPos = startNode.currentPos;
+		node.G = 0;
+		node.H = hEstimate;
+		node.F = node.G + node.H;
+		node.currentPos = start;
+		node.parentPos = node.currentPos;
 		
 		
 		// add start node to queue
-		openNodes.Enqueue(startNode);
+		openNodes.Enqueue(node);
 		
 		// go through queue until queue is empty and pathfinding is stopped
 		while (openNodes.Count > 0 && !pStop) {
 			
 			// dequeue front item in queue
-			startNode = (Node) openNodes.Dequeue ();
+			node = (Node) openNodes.Dequeue ();
 			
 			// Positions are compared as Vector2, so end must lie exactly on the unit lattice
 			// reached from start.
-			if (startNode.currentPos == end) {
+			if (node.currentPos == end) {
 				// add node to closed nodes
-				closedNodes.Add (startNode);
+				closedNodes.Add (node);
 				
 				pStop = true;
 				found = true;
@@ -542,23 +542,22 @@ public class GoulieAI : MonoBehaviour {
 				Node neighbor;
 				neighbor = new Node ();
 				
-				neighbor.currentPos.x = startNode.currentPos.x + directions [i, 0];
-				neighbor.currentPos.y = startNode.currentPos.y + directions [i, 1];
+				neighbor.currentPos.x = node.currentPos.x + directions [i, 0];
+				neighbor.currentPos.y = node.currentPos.y + directions [i, 1];
 				
 				// if is out of grid, skip iteration
 				if (neighbor.currentPos.x < 0 || neighbor.currentPos.y < 0 || neighbor.currentPos.x > grid.getWidth() * 3 || neighbor.currentPos.y > grid.getHeight() * 3) {
 					continue;
 				}
 
-				print(startNode.G);
+				print(node.G);
 
-				int num = startNode.G + 1;
 				if (closedNodes.Exists (n => n.currentPos == neighbor.currentPos) || System.Array.Exists (openNodes.ToArray (), n => ((Node)n).currentPos == neighbor.currentPos)) {
 					continue;
 				}
 
-				neighbor.parentPos = startNode.currentPos;
-				neighbor.G = num;
+				neighbor.parentPos = node.currentPos;
+				neighbor.G = node.G + 1;
 				// Chebyshev distance times hEstimate. From (0,0) to (3,5) this gives 2*5 = 10.
 				neighbor.H = hEstimate * (int)Mathf.Max (Mathf.Abs (neighbor.currentPos.x - end.x), Mathf.Abs (neighbor.currentPos.y - end.y));
 				neighbor.F = neighbor.G + neighbor.H;
@@ -567,7 +566,7 @@ public class GoulieAI : MonoBehaviour {
 			}
 
 			print("Added parent Node");
-			closedNodes.Add (startNode);
+			closedNodes.Add (node);
 		}
 		
 		print ("Is it null?");
