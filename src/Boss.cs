@@ -86,14 +86,14 @@ public class Boss : MonoBehaviour {
 	
 	void moveTowardsPlayer()
 	{
-		// Stopping beyond moveToPlayerDistance keeps step above it, so the divide below never sees
-		// zero while that distance is at least zero.
+		// Stopping beyond moveToPlayerDistance keeps distance above it, so the divide below never
+		// sees zero while moveToPlayerDistance is at least zero.
 		if (player && Vector3.Distance(player.transform.position, transform.position) > moveToPlayerDistance)
 		{
-			float step = Vector3.Distance(transform.position, player.transform.position);
+			float distance = Vector3.Distance(transform.position, player.transform.position);
 			// Dividing by the distance makes the boss cover about bossMoveSpeed units a second,
 			// e.g. speed 3, 0.02 s frame, 10 units away: t = 0.006, moves 0.06 units.
-			transform.position = Vector3.Lerp(transform.position, player.transform.position, Time.deltaTime * bossMoveSpeed/step);
+			transform.position = Vector3.Lerp(transform.position, player.transform.position, Time.deltaTime * bossMoveSpeed/distance);
 		}
 	}
 	
@@ -103,8 +103,8 @@ public class Boss : MonoBehaviour {
 		Debug.Log("Moving back to start point");
 		if (Vector3.Distance(startPos, transform.position) > moveToPlayerDistance)
 		{
-			float step = Vector3.Distance(transform.position, startPos);
-			transform.position = Vector3.Lerp(transform.position, startPos, Time.deltaTime * bossMoveSpeed/step);
+			float distance = Vector3.Distance(transform.position, startPos);
+			transform.position = Vector3.Lerp(transform.position, startPos, Time.deltaTime * bossMoveSpeed/distance);
 		}
 	}
 	
@@ -218,10 +218,10 @@ public class Boss : MonoBehaviour {
 			{
 				projectile = Instantiate(rProjectile, firePoint.transform.position, firePoint.transform.rotation) as GameObject;
 				// Keeps the projectile from colliding with the boss it spawns inside.
-				Collider[] cc = GameObject.FindGameObjectWithTag("Boss").GetComponents<Collider>();
+				Collider[] bossColliders = GameObject.FindGameObjectWithTag("Boss").GetComponents<Collider>();
 		
-				foreach(Collider colli in cc){
-					Physics.IgnoreCollision(colli, projectile.collider);
+				foreach(Collider bossCollider in bossColliders){
+					Physics.IgnoreCollision(bossCollider, projectile.collider);
 				}
 				projectile.rigidbody.AddForce (projectile.transform.forward * BossProjectileSpeed);
 				nextFire = Time.time + fireRate;
@@ -230,9 +230,9 @@ public class Boss : MonoBehaviour {
 			else if (randNum == 1)
 			{
 				projectile = Instantiate(gProjectile, firePoint.transform.position, firePoint.transform.rotation) as GameObject;
-				Collider[] cc = GameObject.FindGameObjectWithTag("Boss").GetComponents<Collider>();
-				foreach(Collider colli in cc){
-					Physics.IgnoreCollision(colli, projectile.collider);
+				Collider[] bossColliders = GameObject.FindGameObjectWithTag("Boss").GetComponents<Collider>();
+				foreach(Collider bossCollider in bossColliders){
+					Physics.IgnoreCollision(bossCollider, projectile.collider);
 				}
 				projectile.rigidbody.AddForce (projectile.transform.forward * BossProjectileSpeed);
 				nextFire = Time.time + fireRate;
@@ -241,9 +241,9 @@ public class Boss : MonoBehaviour {
 			else if (randNum == 2)
 			{
 				projectile = Instantiate(bProjectile, firePoint.transform.position, firePoint.transform.rotation) as GameObject;
-				Collider[] cc = GameObject.FindGameObjectWithTag("Boss").GetComponents<Collider>();
-				foreach(Collider colli in cc){
-					Physics.IgnoreCollision(colli, projectile.collider);
+				Collider[] bossColliders = GameObject.FindGameObjectWithTag("Boss").GetComponents<Collider>();
+				foreach(Collider bossCollider in bossColliders){
+					Physics.IgnoreCollision(bossCollider, projectile.collider);
 				}
 				projectile.rigidbody.AddForce (projectile.transform.forward * BossProjectileSpeed);
 				nextFire = Time.time + fireRate;
@@ -259,7 +259,7 @@ public class Boss : MonoBehaviour {
         }
 	}
 
-    IEnumerator waitForTimeInMSThenAttack(float delay, int numAtks)
+    IEnumerator waitForTimeThenAttack(float delay, int numAtks)
     {
 			Debug.Log("Waiting to attack...");
             yield return new WaitForSeconds(delay);
@@ -267,12 +267,12 @@ public class Boss : MonoBehaviour {
 	
 	IEnumerator changeBossModeRandomly(float timeToChange)
 	{
-		int seed = Random.Range(0,1);
-		if (seed == 0)
+		int mode = Random.Range(0,1);
+		if (mode == 0)
 		{
 			moveToPlayerAttackAndMoveBack();
 		}
-		else if (seed == 1)
+		else if (mode == 1)
 		{
 			throwScarab();
 		}
