@@ -59,8 +59,7 @@ public class MazeGenerator : MonoBehaviour {
 		// When set, the walker in findNextCell lays out the level and no grid is generated.
 		if(convertMaze)
 		{
-		Vector3 vec3 = new Vector3(0,0,0);
-		findNextCell(vec3, 1, 0, 0);
+		findNextCell(Vector3.zero, 1, 0, 0);
 			
 		}
 		else
@@ -76,7 +75,7 @@ public class MazeGenerator : MonoBehaviour {
 					{
 						// The row index maps to x and the column to z. Walls sit at height 0,
 						// floors at -3 and roofs at +3 with the default offsets.
-						Vector3 spawnVector = new Vector3((int)i * scaleOffsetX, 0 * scaleOffsetZ, (int)j * scaleOffsetY);
+						Vector3 spawnVector = new Vector3(i * scaleOffsetX, 0 * scaleOffsetY, j * scaleOffsetZ);
 						GameObject o = Instantiate(wallPrefab) as GameObject;
 						if(o != null)
 						{
@@ -85,13 +84,13 @@ public class MazeGenerator : MonoBehaviour {
 					}
 					else
 					{
-						Vector3 spawnVector = new Vector3((int)i * scaleOffsetX, -1 * scaleOffsetZ, (int)j * scaleOffsetY);
+						Vector3 spawnVector = new Vector3(i * scaleOffsetX, -1 * scaleOffsetY, j * scaleOffsetZ);
 						GameObject o = Instantiate(floorPrefab) as GameObject;
 						if(o != null)
 						{
 							o.transform.position = spawnVector;
 						}
-						spawnVector = new Vector3((int)i * scaleOffsetX, 1 * scaleOffsetZ, (int)j * scaleOffsetY);
+						spawnVector = new Vector3(i * scaleOffsetX, 1 * scaleOffsetY, j * scaleOffsetZ);
 						GameObject x = Instantiate(roofPrefab) as GameObject;
 						if(x != null)
 						{
@@ -237,7 +236,7 @@ public class MazeGenerator : MonoBehaviour {
 			{
 				if(i == x && j == y)
 				{
-					Vector3 spawnVector3 = new Vector3((int)i * scaleOffsetX, (0 + yOffset), (int)j * scaleOffsetY);
+					Vector3 spawnVector3 = new Vector3(i * scaleOffsetX, yOffset, j * scaleOffsetZ);
 					GameObject o = Instantiate( obj ) as GameObject;
 					if(o != null )
 					{
@@ -259,7 +258,7 @@ public class MazeGenerator : MonoBehaviour {
 					int[] multiplier =  { -1, 1};
 					// Each of the x and z offsets gets a random sign. With an offset of 1.3 and a
 					// scale of 3, cell (5,7) lands at x 13.7 or 16.3 and z 19.7 or 22.3.
-					Vector3 spawnVector3 = new Vector3((x * scaleOffsetX + v3Offset.x*multiplier[Random.Range(0,multiplier.Length)]), (0 + v3Offset.y), (y * scaleOffsetZ + v3Offset.z*multiplier[Random.Range(0,multiplier.Length)]));
+					Vector3 spawnVector3 = new Vector3((x * scaleOffsetX + v3Offset.x*multiplier[Random.Range(0,multiplier.Length)]), v3Offset.y, (y * scaleOffsetZ + v3Offset.z*multiplier[Random.Range(0,multiplier.Length)]));
 					GameObject o = Instantiate( obj ) as GameObject;
 					if(o != null )
 					{
@@ -297,20 +296,20 @@ public class MazeGenerator : MonoBehaviour {
 		if(doAllGoulieSpawn)
 		{
 			// When doAllGoulieSpawn is set, numGhoulies spawn attempts are made. The counter in
-			// spawnGhoulieRandomLocatation caps the total.
+			// spawnGhoulieRandomLocation caps the total.
 			for(int i = 0; i < numGhoulies; i++)
 			{
-			spawnGhoulieRandomLocatation();
+			spawnGhoulieRandomLocation();
 			}
 		}
 		else
 		{
-			spawnGhoulieRandomLocatation();
+			spawnGhoulieRandomLocation();
 		}
 
 	}
 	
-	public void spawnGhoulieRandomLocatation()
+	public void spawnGhoulieRandomLocation()
 	{
 		if(curNumGhoulies < numGhoulies)
 		{
@@ -489,13 +488,12 @@ public class MazeGenerator : MonoBehaviour {
 	
 	public static void Shuffle<T>(T[] array) 
 	{
-    		var random = _random;
     		// This is a Fisher-Yates shuffle: each slot from the end swaps with a random index at
     		// or before it.
     		for (int i = array.Length; i > 1; i--) 
 			{
         		// Pick random element to swap.
-        		int j = random.Next(i); // 0 <= j <= i-1
+        		int j = _random.Next(i); // 0 <= j <= i-1
         		// Swap.
         
 				T tmp = array[j];
