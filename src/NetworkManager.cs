@@ -93,7 +93,6 @@ public class NetworkManager : MonoBehaviour {
 	[RPC]
 	public IEnumerator LoadLevel(string level, int levelPrefix){
 		Debug.Log("Loading level " + level + " with prefix "+levelPrefix);
-		int lastLevelPrefix = levelPrefix;
 		
 		// Sending on group 0 and message handling stay paused while the level loads and for two
 		// seconds after, so that no network messages are handled or sent during the transition.
