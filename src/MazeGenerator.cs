@@ -124,13 +124,6 @@ public class MazeGenerator : MonoBehaviour {
 		 
 		 //build a matrix for the prefabs to use
 		 mazePrefabMap = new int[height,width];
-		 for(int i = 0; i < height; i++)
-		{
-			for(int j = 0; j < width; j++)
-			{
-				mazePrefabMap[i,j] = 0;
-			}
-		}
 		System.Random generator = new System.Random();
 		
 		//pick a point w/o walls
